@@ -31,8 +31,7 @@ namespace Skuldastada_TestConsole
                     //Read file and pass to methode.
 
                     FileInfo f = new FileInfo(mFile);
-                    // The reader is never closed, so the file stays open until the process exits.
-                    StreamReader s = f.OpenText();
+                    using StreamReader s = f.OpenText();
 
                     string sentFile = s.ReadToEnd();
 
